@@ -1,14 +1,13 @@
-using BraleZo.RecupErreur;
-using BraleZo.VerifUnSeulProc;
+using CGSoft.RecupErreur;
+using CGSoft.VerifUnSeulProc;
 using System;
-using BraleZo.BD;
+using CGSoft.BD;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
 using System.Data.SqlClient;
-using AutoUpdaterDotNET;
 
 namespace transferts_vetements
 {
@@ -239,6 +238,17 @@ namespace transferts_vetements
         /// Manual transfer. It runs on the UI thread, so the window does not respond until
         /// Transfert returns.
         /// </summary>
+        /// <summary>
+        /// The transfer of this earlier window is FormTransfert's: Import then Export.
+        /// </summary>
+        private void Transfert()
+        {
+            using (FormTransfert transfert = new FormTransfert())
+            {
+                transfert.Transfert();
+            }
+        }
+
         private void Button1_Click(object sender, EventArgs e)
         {
             Transfert();

@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BraleZo.BD;
-using BraleZo.RecupErreur;
+using CGSoft.BD;
+using CGSoft.RecupErreur;
 using System.IO;
 
 namespace transferts_vetements
@@ -31,12 +31,11 @@ namespace transferts_vetements
             {
                 Text = ("MISE A JOUR MAGASIN <-> SERVEUR V." + 305.ToString());
                 notifyIcon1.Text = Text;
+                Form_param_transf.charger_infos_config(false);
                                 
                 // Interval is in seconds, so an intervalle of 60 gives 60000 ms between ticks.
                 timer1.Interval = Form_param_transf.intervalle * 1000;
                 timer1.Enabled = true;
-                                
-                Form_param_transf.charger_infos_config(false);
             }
             
             catch (Exception e)

@@ -1,7 +1,6 @@
 using CGSoft.BD;
 using CGSoft.RecupErreur;
 using CGSoft.VerifUnSeulProc;
-using AutoUpdaterDotNET;
 using System;
 using System.Data;
 using System.Data.Sql;
@@ -77,6 +76,7 @@ namespace transferts_vetements
                         // throws and the outer catch logs it.
                         date_transf_serveur = Convert.ToDateTime(dt_akn_serveur.Select(" jtd_succes='O'", "jtd_date desc")[0]["jtd_date"]);
                         int ne = Convert.ToInt32(dt_akn_serveur.Select("jtd_succes='O'", "jtd_date desc")[0]["jtd_id"]);
+                        _date_transf_ser = date_transf_serveur;
                         if (date_transf_serveur.AddDays(1) < DateTime.Now) 
                         {
                             Import();
@@ -685,9 +685,8 @@ namespace transferts_vetements
                                     " ret_date_rendu=@ret_date_rendu,ret_user=@ret_user,ret_commentaire=@ret_commentaire,ret_clos=@ret_clos " +
                                     " where ret_id=@ret_id ";
                                 bd_serveur.Cmd.ExecuteNonQuery();
-                                // The lines of the alteration are read locally by @ret_id. That
-                                // name is used on the local command without a local declaration in
-                                // this block.
+                                // The lines of the alteration are read locally by @ret_id.
+                                bd_local.AjouterParam("@ret_id", dr["jret_id"]);
                                 bd_local.Cmd.CommandText = "select * from elem_retouche where er_retouche=@ret_id";
                                 DataTable dt_er = new DataTable();
                                 bd_local.DataAdapter.SelectCommand = bd_local.Cmd;
@@ -706,7 +705,7 @@ namespace transferts_vetements
                                     bd_serveur.Cmd.Parameters["@er_art"].Value = dr_er["er_art"];
                                     bd_serveur.Cmd.Parameters["@er_ref"].Value = dr_er["er_ref"];
                                     bd_serveur.Cmd.Parameters["@er_commentaire"].Value = dr_er["er_commentaire"];
-                                    bd_serveur.Cmd.Parameters["@er_rendu"].Value = dr_er["er_rednu"];
+                                    bd_serveur.Cmd.Parameters["@er_rendu"].Value = dr_er["er_rendu"];
                                     bd_serveur.Cmd.ExecuteNonQuery();
 
                                 }
@@ -1126,7 +1125,8 @@ namespace transferts_vetements
                         }
                     }
 
-                    if (dt_j_client.Rows.Count > 0)
+                    // On a first transfer the full person table is sent below with these parameters.
+                    if (dt_j_client.Rows.Count > 0 || premiere_transf)
                     {
                         bd_serveur.AjouterParam("@pers_id", DBNull.Value);
                         bd_serveur.AjouterParam("@pers_nom", DBNull.Value);
@@ -1304,6 +1304,20 @@ namespace transferts_vetements
                     }
 
 
+                    string repl_modif_cf;
+
+                    // Loyalty accounts are upserts on the person. cf_cumul_points and
+                    // cf_points are overwritten with the shop's totals, not added to the
+                    // server's.
+                    repl_modif_cf =
+                        " if not exists (select cf_pers from client_fidele where cf_pers=@cf_pers) " +
+                        " insert into client_fidele" +
+                        "(cf_pers,cf_cumul_points,cf_points,cf_code) " +
+                        " values (@cf_pers,@cf_cumul_points,@cf_points,@cf_code)" +
+                        " else update client_fidele set " +
+                        " cf_cumul_points=@cf_cumul_points,cf_points=@cf_points,cf_code=@cf_code " +
+                        " where cf_pers=@cf_pers ";
+
                     if (premiere_transf)
                     {
                         if (debug)
@@ -1402,6 +1416,17 @@ namespace transferts_vetements
                             bd_serveur.Cmd.Parameters["@pr_twitter"].Value = dr["pr_twitter"];
                             bd_serveur.Cmd.ExecuteNonQuery();
                         }
+
+                        // The full loyalty table goes with the same upsert as its journal below.
+                        bd_serveur.Cmd.CommandText = repl_modif_cf;
+                        foreach (DataRow dr in dt_j_client_fidele.Rows)
+                        {
+                            bd_serveur.AjouterParam("@cf_pers", dr["cf_pers"]);
+                            bd_serveur.AjouterParam("@cf_cumul_points", dr["cf_cumul_points"]);
+                            bd_serveur.AjouterParam("@cf_points", dr["cf_points"]);
+                            bd_serveur.AjouterParam("@cf_code", dr["cf_code"]);
+                            bd_serveur.Cmd.ExecuteNonQuery();
+                        }
                     }
                     else
                     {
@@ -1415,20 +1440,6 @@ namespace transferts_vetements
                             bd_serveur.AjouterParam("@cf_cumul_points", DBNull.Value);
                             bd_serveur.AjouterParam("@cf_points", DBNull.Value);
                             bd_serveur.AjouterParam("@cf_code", DBNull.Value);
-                            string repl_modif_cf;
-
-                            // Loyalty accounts are upserts on the person. cf_cumul_points and
-                            // cf_points are overwritten with the shop's totals, not added to the
-                            // server's.
-                            repl_modif_cf =
-                                " if not exists (select cf_pers from client_fidele where cf_pers=@cf_pers) " +
-                                " insert into client_fidele" +
-                                "(cf_pers,cf_cumul_points,cf_points,cf_code) " +
-                                " values (@cf_pers,@cf_cumul_points,@cf_points,@cf_code)" +
-                                " else update client_fidele set " +
-                                " cf_cumul_points=@cf_cumul_points,cf_points=@cf_points,cf_code=@cf_code " +
-                                " where cf_pers=@cf_pers ";
-
                             foreach (DataRow dr in dt_j_client_fidele.Rows)
                             {
                                 try

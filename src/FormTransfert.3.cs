@@ -5,9 +5,9 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using BraleZo.RecupErreur;
-using BraleZo.BD;
-using BraleZo.VerifUnSeulProc;
+using CGSoft.RecupErreur;
+using CGSoft.BD;
+using CGSoft.VerifUnSeulProc;
 
 namespace transferts_vetements
 {
@@ -442,9 +442,7 @@ namespace transferts_vetements
 
         private void Transf_button1_Click(object sender, EventArgs e)
         {
-            // Import runs first, so that the export follows the freshest data from the server.
-            Import();
-            Export();
+            Transfert();
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using AutoUpdaterDotNET;
 using CGSoft.BD;
 using CGSoft.RecupErreur;
 using System;
