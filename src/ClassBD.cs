@@ -60,10 +60,6 @@ namespace CGSoft.BD
         /// </summary>
         public void BulkCopy(DataTable table, string nom_table, bool avec_declencheurs)
         {
-            if (table.Rows.Count == 0)
-            {
-                return;
-            }
             string colonnes = "";
             string valeurs = "";
             foreach (DataColumn col in table.Columns)
