@@ -235,10 +235,6 @@ namespace transferts_vetements
         }
 
         /// <summary>
-        /// Manual transfer. It runs on the UI thread, so the window does not respond until
-        /// Transfert returns.
-        /// </summary>
-        /// <summary>
         /// The transfer of this earlier window is FormTransfert's: Import then Export.
         /// </summary>
         private void Transfert()
@@ -249,6 +245,10 @@ namespace transferts_vetements
             }
         }
 
+        /// <summary>
+        /// Manual transfer. It runs on the UI thread, so the window does not respond until
+        /// Transfert returns.
+        /// </summary>
         private void Button1_Click(object sender, EventArgs e)
         {
             Transfert();
