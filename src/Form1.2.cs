@@ -205,6 +205,7 @@ namespace transferts_vetements
 
                 // This is modal: the form's UI thread is blocked until the backup dialog closes.
                 fs.ShowDialog();
+                fs.Dispose();
             }
             catch (Exception ex)
             {
@@ -222,6 +223,7 @@ namespace transferts_vetements
                 timer1.Enabled = false;
                 Form_param_transf fpt = new Form_param_transf(false);
                 fpt.ShowDialog();
+                fpt.Dispose();
                 Form_param_transf.charger_infos_config(
                     false);
                 // This is skipped if the settings dialog or the reload throws, so after an error

@@ -72,7 +72,8 @@ namespace transferts_vetements
                 {
                     ClassErreur.Erreur(e1.ToString(), "transfert vetement v." + 305.ToString());
                 }
-                Mess_erreur(e1.ToString());
+                // The report itself failed: the error and its cause go to the log file.
+                Ecrire_journal(e + "\n" + e1.ToString());
             }
         }
         

@@ -705,6 +705,7 @@ namespace transferts_vetements
                                     bd_serveur.Cmd.Parameters["@er_art"].Value = dr_er["er_art"];
                                     bd_serveur.Cmd.Parameters["@er_ref"].Value = dr_er["er_ref"];
                                     bd_serveur.Cmd.Parameters["@er_commentaire"].Value = dr_er["er_commentaire"];
+                                    bd_serveur.Cmd.Parameters["@er_qte"].Value = dr_er["er_qte"];
                                     bd_serveur.Cmd.Parameters["@er_rendu"].Value = dr_er["er_rendu"];
                                     bd_serveur.Cmd.ExecuteNonQuery();
 
@@ -1904,9 +1905,7 @@ namespace transferts_vetements
                         bd_serveur.AjouterParam("@c_poste", dr["c_poste"]);
                         bd_serveur.AjouterParam("@c_licence", dr["c_licence"]);
                         bd_serveur.AjouterParam("@c_num_ticket", dr["c_num_ticket"]);
-                        // The ticket signature parameter is filled from c_signature_vente, the
-                        // same column used for the sale signature two lines below.
-                        bd_serveur.AjouterParam("@c_signature_ticket", dr["c_signature_vente"]);
+                        bd_serveur.AjouterParam("@c_signature_ticket", dr["c_signature_ticket"]);
                         bd_serveur.AjouterParam("@c_num_vente", dr["c_num_vente"]);
                         bd_serveur.AjouterParam("@c_signature_vente", dr["c_signature_vente"]);
                         bd_serveur.AjouterParam("@c_num_reglement", dr["c_num_reglement"]);
@@ -2146,7 +2145,7 @@ namespace transferts_vetements
                         bd_serveur.AjouterParam("@nv_nombre", DBNull.Value);
                         foreach (DataRow dr in dt_nb_visiteur.Rows)
                         {
-                            lib_erreur = " nb visiteur caisse=" + bd_serveur.Cmd.Parameters["@nv_caisse"].Value.ToString();
+                            lib_erreur = " nb visiteur caisse=" + dr["jnv_caisse"].ToString();
                             bd_serveur.Cmd.Parameters["@nv_caisse"].Value = dr["jnv_caisse"];
                             bd_serveur.Cmd.Parameters["@nv_sous_caisse"].Value = dr["jnv_sous_caisse"];
                             bd_serveur.Cmd.Parameters["@nv_nombre"].Value = dr["jnv_nombre"];
@@ -2544,10 +2543,10 @@ namespace transferts_vetements
 
 
 
-                    // Local flags are committed first, then server data. Both commits are the last
-                    // steps, so any earlier error rolls both back.
-                    bd_local.Trans.Commit();
+                    // Server data is committed first, then local flags. Both commits are the last
+                    // steps, so any earlier error, the server commit's included, rolls both back.
                     bd_serveur.Trans.Commit();
+                    bd_local.Trans.Commit();
                     dataGridView1.Rows.Add();
                     dataGridView1.Rows[dataGridView1.Rows.Count - 1].Cells[Column_date.Index].Value = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
                     dataGridView1.Rows[dataGridView1.Rows.Count - 1].Cells[Etat.Index].Value = "EXPORT OK";

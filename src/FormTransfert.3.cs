@@ -268,6 +268,7 @@ namespace transferts_vetements
 
                 // This is modal. The transfer window waits until the backup dialog closes.
                 rest.ShowDialog();
+                rest.Dispose();
             }
             catch (Exception ex)
             {
@@ -287,6 +288,7 @@ namespace transferts_vetements
                 timer1.Enabled = false;
                 Form_param_transf frm = new Form_param_transf(false);
                 frm.ShowDialog();
+                frm.Dispose();
                 // The configuration is reloaded after the dialog closes, so that the new interval
                 // and connection values take effect without restarting.
                 Form_param_transf.charger_infos_config(false);

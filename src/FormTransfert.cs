@@ -106,9 +106,8 @@ namespace transferts_vetements
             catch (Exception d)
             {
                 if (debug == true) { CGSoft.RecupErreur.ClassErreur.Erreur(d.ToString(), "transfert vetement v."+305.ToString()); }
-                // This calls the same method again. If the grid or the balloon keeps throwing, the
-                // calls keep nesting until the stack overflows.
-                Mess_erreur(d.ToString(), "mess_erreur");
+                // The report itself failed: the error and its cause go to the log file.
+                Ecrire_journal(e + "\n" + d.ToString());
 
             }
         }

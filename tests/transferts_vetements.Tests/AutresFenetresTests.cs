@@ -24,6 +24,12 @@ namespace transferts_vetements.Tests
             Assert.Equal(new[] { "1|1|O" }, Lignes("SERVEUR", "select jtd_id,jtd_agence_dest,jtd_succes from JOURNAL_TRANSFERT_DONNEES"));
             Assert.Equal(new[] { "10" }, Lignes("SERVEUR", "select v_id from vente"));
             Assert.Equal(new[] { "O" }, Lignes("MAGASIN", "select v_transf from vente"));
+
+            // A failed connection test whose error row cannot be added goes to the journal file.
+            Parametrer("serveur_serveur", "serveur-inconnu");
+            Champ<DataGridView>(f, "dataGridView1").DataSource = new System.Data.DataTable();
+            Repondre(() => Cliquer(f, "conn_button2"));
+            Assert.Contains("InvalidOperationException", System.IO.File.ReadAllText("journal_transferts.txt"));
         }
 
         [Fact]

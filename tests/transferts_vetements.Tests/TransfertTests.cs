@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace transferts_vetements.Tests
@@ -26,6 +28,9 @@ namespace transferts_vetements.Tests
         {
             Magasin();
             Sql("MAGASIN", "insert into JOURNAL_TRANSFERT_DONNEES values (1,@p0,1,1,0,0,'O',1)", Jour(-3));
+            Sql("MAGASIN", "insert into j_retouche (jret_id,jret_personne,j_date,j_type) values (4,7,@p0,'I');" +
+                "insert into elem_retouche (er_retouche,er_art,er_qte,er_rendu) values (4,2,3,'N');" +
+                "insert into compteur (c_agence,c_poste,c_num_ticket,c_signature_ticket,c_num_vente,c_signature_vente) values (1,1,501,'T501',11,'V11')", Jour(-1));
             FormTransfert f = Ouvrir(new FormTransfert());
             Repondre(() => Cliquer(f, "export_button1"));
 
@@ -34,6 +39,9 @@ namespace transferts_vetements.Tests
             Assert.Equal(new[] { "20|15.5" }, Lignes("SERVEUR", "select regl_id,regl_montant from reglement"));
             Assert.Equal(new[] { "3|N|100" }, Lignes("SERVEUR", "select cais_id,cais_arrete,cais_fond from caisse"));
             Assert.Equal(new[] { "7|DUPONT" }, Lignes("SERVEUR", "select pers_id,pers_nom from personne"));
+            Assert.Equal(new[] { "4|7" }, Lignes("SERVEUR", "select ret_id,ret_personne from retouche"));
+            Assert.Equal(new[] { "4|2|3|N" }, Lignes("SERVEUR", "select er_retouche,er_art,er_qte,er_rendu from elem_retouche"));
+            Assert.Equal(new[] { "501|T501|11|V11" }, Lignes("SERVEUR", "select c_num_ticket,c_signature_ticket,c_num_vente,c_signature_vente from compteur"));
             Assert.Equal(new[] { "O", "O", "O" }, Lignes("MAGASIN", "select v_transf from vente"));
             Assert.Equal(new[] { "1", "1" }, Lignes("MAGASIN", "select t_transf from ticket"));
             Assert.Equal(new[] { "O" }, Lignes("MAGASIN", "select regl_transf from reglement"));
@@ -51,6 +59,8 @@ namespace transferts_vetements.Tests
         public void Premier_export_envoie_personne_et_client_fidele_en_entier()
         {
             Magasin();
+            // With an empty person journal, the full person table still goes.
+            Sql("MAGASIN", "delete from j_personne");
             FormTransfert f = Ouvrir(new FormTransfert());
             Repondre(() => Cliquer(f, "export_button1"));
             Assert.Equal(new[] { "EXPORT OK|" }, Grille(f));
@@ -89,10 +99,24 @@ namespace transferts_vetements.Tests
             Assert.Equal(new[] { "", "" }, Lignes("MAGASIN", "select t_transf from ticket"));
             Assert.Contains(" : KO\nticket : 501", File.ReadAllText("journal_transferts.txt"));
 
+            // A server commit that fails (the server busy past the wait) leaves the local rows unsent.
+            Sql("SERVEUR", "delete from ticket");
+            using (SqliteConnection lecteur = new SqliteConnection("Data Source=" + Path.Combine(Dossier, "SERVEUR.db")))
+            using (SqliteCommand lecture = lecteur.CreateCommand())
+            {
+                lecteur.Open();
+                lecture.CommandText = "begin; select count(*) from ticket";
+                lecture.ExecuteScalar();
+                Repondre(() => Cliquer(f, "export_button1"));
+            }
+            Assert.StartsWith("Export KO|", Grille(f)[1]);
+            Assert.Empty(Lignes("SERVEUR", "select * from vente"));
+            Assert.Equal(new[] { "", "N", "O" }, Lignes("MAGASIN", "select v_transf from vente order by v_id"));
+
             // A server catalog that does not exist stops the export before anything is written.
             Parametrer("catalog_serveur", "ABSENT");
             Repondre(() => Cliquer(f, "export_button1"));
-            Assert.StartsWith("Export KO|", Grille(f)[1]);
+            Assert.StartsWith("Export KO|", Grille(f)[2]);
             Assert.Equal(new[] { "", "N", "O" }, Lignes("MAGASIN", "select v_transf from vente order by v_id"));
         }
 
@@ -176,6 +200,12 @@ namespace transferts_vetements.Tests
             messages = Repondre(() => Cliquer(f, "conn_button2"));
             Assert.Equal(new[] { ": test", ": tentative connexion serveur" }, messages);
             Assert.StartsWith("TEST CONNEXION  KO|", Grille(f)[0]);
+
+            // A grid that cannot take the error row: the failure goes to the journal file.
+            Champ<DataGridView>(f, "dataGridView1").DataSource = new System.Data.DataTable();
+            Repondre(() => Cliquer(f, "conn_button2"));
+            Assert.Contains("Serveur introuvable", File.ReadAllText("journal_transferts.txt"));
+            Assert.Contains("InvalidOperationException", File.ReadAllText("journal_transferts.txt"));
         }
     }
 }
