@@ -251,7 +251,7 @@ namespace transferts_vetements
         /// Manual transfer. It runs on the UI thread, so the window does not respond until
         /// Transfert returns.
         /// </summary>
-        private void Button1_Click(object sender, EventArgs e)
+        private void Transf_button1_Click(object sender, EventArgs e)
         {
             Transfert();
             MessageBox.Show("Transfert terminé");
@@ -407,7 +407,7 @@ namespace transferts_vetements
             this.transf_button1.TabIndex = 0;
             this.transf_button1.Text = "Mettre à jour";
             this.transf_button1.UseVisualStyleBackColor = true;
-            this.transf_button1.Click += new EventHandler(this.Button1_Click);
+            this.transf_button1.Click += new EventHandler(this.Transf_button1_Click);
             // 
             // toolStrip1
             // 

@@ -307,14 +307,14 @@ namespace transferts_vetements
             }
         }
 
-        private void Button1_Click(object sender, EventArgs e)
+        private void Import_button1_Click(object sender, EventArgs e)
         {
             Import();
             // This message appears once Import returns, whatever Import reported.
             MessageBox.Show("Transfert terminé");
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormTransfert_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
@@ -370,11 +370,11 @@ namespace transferts_vetements
             }
         }
 
-        private void Form1_VisibleChanged(object sender, EventArgs e)
+        private void FormTransfert_VisibleChanged(object sender, EventArgs e)
         {
         }
 
-        private void Form1_SizeChanged(object sender, EventArgs e)
+        private void FormTransfert_SizeChanged(object sender, EventArgs e)
         {
             // When the window is restored, the tray icon is swapped for the taskbar button. When
             // it is minimised, the taskbar button is swapped for the tray icon, so that only one
@@ -403,7 +403,7 @@ namespace transferts_vetements
             Tester_connexion();
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void FormTransfert_Load(object sender, EventArgs e)
         {
             try
             {
@@ -500,7 +500,7 @@ namespace transferts_vetements
             this.import_button1.TabIndex = 0;
             this.import_button1.Text = "Import";
             this.import_button1.UseVisualStyleBackColor = true;
-            this.import_button1.Click += new System.EventHandler(this.Button1_Click);
+            this.import_button1.Click += new System.EventHandler(this.Import_button1_Click);
             // 
             // toolStrip1
             // 
@@ -645,10 +645,10 @@ namespace transferts_vetements
             this.Name = "FormTransfert";
             this.RightToLeft = System.Windows.Forms.RightToLeft.No;
             this.Text = "MISE A JOUR MAGASIN <-> SERVEUR V.295";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
-            this.SizeChanged += new System.EventHandler(this.Form1_SizeChanged);
-            this.VisibleChanged += new System.EventHandler(this.Form1_VisibleChanged);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormTransfert_FormClosing);
+            this.Load += new System.EventHandler(this.FormTransfert_Load);
+            this.SizeChanged += new System.EventHandler(this.FormTransfert_SizeChanged);
+            this.VisibleChanged += new System.EventHandler(this.FormTransfert_VisibleChanged);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
