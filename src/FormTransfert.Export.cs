@@ -290,9 +290,9 @@ namespace transferts_vetements
                     // destination agency in this table to get its client code (at_cli) and stock
                     // (at_stock).
                     bd_serveur.Cmd.CommandText = " select * from agence_transfert ";
-                    DataTable dt_agences_del_transfert = new DataTable();
+                    DataTable dt_agences_transfert = new DataTable();
                     bd_serveur.DataAdapter.SelectCommand = bd_serveur.Cmd;
-                    bd_serveur.DataAdapter.Fill(dt_agences_del_transfert);
+                    bd_serveur.DataAdapter.Fill(dt_agences_transfert);
 
                     lib_erreur = "connexion serveur";
                     // The server connection is opened and the transaction begun only after every
@@ -2092,10 +2092,10 @@ namespace transferts_vetements
                     }
 
                     bd_local.Cmd.CommandText = "select * from vente_vendeur where vv_transf is null";
-                    DataTable dt_vente_ardp = new DataTable();
+                    DataTable dt_vente_vendeur = new DataTable();
                     bd_local.DataAdapter.SelectCommand = bd_local.Cmd;
-                    bd_local.DataAdapter.Fill(dt_vente_ardp);
-                    if (dt_vente_ardp.Rows.Count > 0)
+                    bd_local.DataAdapter.Fill(dt_vente_vendeur);
+                    if (dt_vente_vendeur.Rows.Count > 0)
                     {
                         bd_local.Cmd.CommandText = "update vente_vendeur set vv_transf='O' where vv_transf is null";
                         bd_local.Cmd.ExecuteNonQuery();
@@ -2109,7 +2109,7 @@ namespace transferts_vetements
                         bd_serveur.AjouterParam("@vv_transf", DBNull.Value);
                         bd_serveur.AjouterParam("@vv_qte", DBNull.Value);
                         bd_serveur.AjouterParam("@vv_caisse", DBNull.Value);
-                        foreach (DataRow dr in dt_vente_ardp.Rows)
+                        foreach (DataRow dr in dt_vente_vendeur.Rows)
                         {
                             bd_serveur.Cmd.Parameters["@vv_art"].Value = dr["vv_art"];
                             bd_serveur.Cmd.Parameters["@vv_vendeur"].Value = dr["vv_vendeur"];
@@ -2305,10 +2305,10 @@ namespace transferts_vetements
                                 bd_local.DataAdapter.Fill(dt_fille_tia);
                                 // Each agency must have a row in agence_transfert. Otherwise
                                 // Select returns nothing, [0] throws, and the export rolls back.
-                                int agence_transf_origine = Convert.ToInt32(dt_agences_del_transfert.Select("at_agence=" + dr["jtia_agence_origine"].ToString())[0]["at_cli"]);
-                                int agence_transf_dest = Convert.ToInt32(dt_agences_del_transfert.Select("at_agence=" + dr["jtia_agence_dest"].ToString())[0]["at_cli"]);
-                                int agence_stock_origine = Convert.ToInt32(dt_agences_del_transfert.Select("at_agence=" + dr["jtia_agence_origine"].ToString())[0]["at_stock"]);
-                                int agence_stock_dest = Convert.ToInt32(dt_agences_del_transfert.Select("at_agence=" + dr["jtia_agence_dest"].ToString())[0]["at_stock"]);
+                                int agence_transf_origine = Convert.ToInt32(dt_agences_transfert.Select("at_agence=" + dr["jtia_agence_origine"].ToString())[0]["at_cli"]);
+                                int agence_transf_dest = Convert.ToInt32(dt_agences_transfert.Select("at_agence=" + dr["jtia_agence_dest"].ToString())[0]["at_cli"]);
+                                int agence_stock_origine = Convert.ToInt32(dt_agences_transfert.Select("at_agence=" + dr["jtia_agence_origine"].ToString())[0]["at_stock"]);
+                                int agence_stock_dest = Convert.ToInt32(dt_agences_transfert.Select("at_agence=" + dr["jtia_agence_dest"].ToString())[0]["at_stock"]);
 
                                 // When both agencies have a client code of 0, or both have one
                                 // above 0, stock is moved directly between their stocks and logged

@@ -264,11 +264,11 @@ namespace transferts_vetements
             {
                 // The backup form gets the local database settings and the "Ag" prefix followed by
                 // the agency number.
-                FormSauvegarde rest = new FormSauvegarde(false, Form_param_transf.catalog_local, Form_param_transf.serveur_local, Form_param_transf.instance_local, "Ag" + Form_param_transf.num_agence.ToString());
+                FormSauvegarde fs = new FormSauvegarde(false, Form_param_transf.catalog_local, Form_param_transf.serveur_local, Form_param_transf.instance_local, "Ag" + Form_param_transf.num_agence.ToString());
 
                 // This is modal. The transfer window waits until the backup dialog closes.
-                rest.ShowDialog();
-                rest.Dispose();
+                fs.ShowDialog();
+                fs.Dispose();
             }
             catch (Exception ex)
             {
@@ -341,15 +341,15 @@ namespace transferts_vetements
         {
             try
             {
-                // This is one hour after the last recorded import. It is not yesterday, whatever
-                // the name suggests. It only throttles repeated imports inside the same window.
-                DateTime hier = date_import.AddHours(1);
+                // One hour after the last recorded import. It only throttles repeated imports
+                // inside the same window.
+                DateTime import_suivant = date_import.AddHours(1);
                 // Import runs in two windows, and only when more than an hour has passed since
                 // date_import. The evening window runs from 18:00 to 08:59, because hour <= 8
                 // still includes 08:xx. The midday window runs from 12:00 to 13:59. Every other
                 // tick exports. For example, if the last import was at 19:10, a tick at 19:40 is
                 // not past 20:10, so it falls through and exports.
-                if ((DateTime.Now.Hour >= 18 || DateTime.Now.Hour <= 8) && DateTime.Now > hier)
+                if ((DateTime.Now.Hour >= 18 || DateTime.Now.Hour <= 8) && DateTime.Now > import_suivant)
                 {
                     Import();
                 }
@@ -358,7 +358,7 @@ namespace transferts_vetements
                     // This is reached only when the evening test failed, either because of the
                     // hour or because an import ran too recently. So an evening tick within the
                     // hour also exports.
-                    if ((DateTime.Now.Hour >= 12 && DateTime.Now.Hour < 14) && DateTime.Now > hier)
+                    if ((DateTime.Now.Hour >= 12 && DateTime.Now.Hour < 14) && DateTime.Now > import_suivant)
                         Import();
                     else
                         Export();

@@ -83,7 +83,7 @@ namespace transferts_vetements
         /// Reports a failure three ways: a tray balloon, a red row in the grid, and a message box
         /// when debug is on.
         /// </summary>
-        private void Mess_erreur(string e, string impourtOuExport)
+        private void Mess_erreur(string e, string importOuExport)
         {
             try { 
                 notifyIcon1.BalloonTipText = e;
@@ -93,7 +93,7 @@ namespace transferts_vetements
                 // The grid therefore keeps one row per failure and is never cleared here.
                 this.dataGridView1.Rows.Add();
                 this.dataGridView1.Rows[this.dataGridView1.Rows.Count - 1].Cells[Column_date.Index].Value = DateTime.Now.ToShortDateString()+" "+DateTime.Now.ToShortTimeString();
-                this.dataGridView1.Rows[this.dataGridView1.Rows.Count - 1].Cells[Etat.Index].Value = impourtOuExport + " KO";
+                this.dataGridView1.Rows[this.dataGridView1.Rows.Count - 1].Cells[Etat.Index].Value = importOuExport + " KO";
                 this.dataGridView1.Rows[this.dataGridView1.Rows.Count - 1].DefaultCellStyle.BackColor = Color.Red;
                 this.dataGridView1.Rows[this.dataGridView1.Rows.Count - 1].Cells[Column_raison.Index].Value = e;
 
