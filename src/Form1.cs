@@ -62,7 +62,7 @@ namespace transferts_vetements
                 // grid row.
                 if (debug)
                 {
-                    MessageBox.Show(e.ToString());
+                    MessageBox.Show(e);
                 }
             }
             
@@ -121,7 +121,6 @@ namespace transferts_vetements
             try
             {
                 MessageBox.Show("test");
-                string strConnServeur = bd_type + ";" + Form_param_transf.catalog_serveur + ";" + Form_param_transf.serveur_serveur + ";" + Form_param_transf.instance_serveur;
                 MessageBox.Show("tentative connexion serveur");
                 classBDServeur.Cmd.Connection.Open();
                 MessageBox.Show("connexion serveur réalisée avec succès");

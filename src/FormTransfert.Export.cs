@@ -75,7 +75,6 @@ namespace transferts_vetements
                         // 10:01 goes to Import. If rows exist but none is successful, indexing [0]
                         // throws and the outer catch logs it.
                         date_transf_serveur = Convert.ToDateTime(dt_akn_serveur.Select(" jtd_succes='O'", "jtd_date desc")[0]["jtd_date"]);
-                        int ne = Convert.ToInt32(dt_akn_serveur.Select("jtd_succes='O'", "jtd_date desc")[0]["jtd_id"]);
                         _date_transf_ser = date_transf_serveur;
                         if (date_transf_serveur.AddDays(1) < DateTime.Now) 
                         {
@@ -104,7 +103,6 @@ namespace transferts_vetements
                         // Start of the export window: the time of the last successful local
                         // export.
                         date_transf_local = Convert.ToDateTime(dt_akn_local.Select(" jtd_succes='O'", "jtd_date desc")[0]["jtd_date"]);
-                        int ne = Convert.ToInt32(dt_akn_local.Select("jtd_succes='O'", "jtd_date desc")[0]["jtd_id"]);
                         bd_local.AjouterParam("@date_transf", date_transf_local.AddMinutes(-5));
                     }
                     else

@@ -99,7 +99,7 @@ namespace transferts_vetements
 
                 if (debug == true)
                 {
-                    MessageBox.Show(e.ToString());
+                    MessageBox.Show(e);
                 }
 
             }
